@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -145,7 +146,15 @@ public class LevelTests
         Assert.InRange(Play.All<RockController>().Length, 2, 4);
         Engine.Run(4);
         Assert.InRange(player.transform.position.y - Play.All<RockController>().Last().transform.position.y, 740, 860);
-        Engine.Run(64.5f);
+        HashSet<GameObject> seen = new HashSet<GameObject>();
+        int[] newClouds = Enumerable.Range(0, 100).Select(i =>
+        {
+            Engine.Run(0.5f);
+            return Engine.Objects.Count(o => o.GetComponent<WoodenClouds>() && seen.Add(o));
+        }).ToArray();
+        Assert.Contains(0, newClouds);
+        Assert.Contains(newClouds, n => n > 5);
+        Engine.Run(14.5f);
         Assert.Null(Application.loadedLevelName);
         Engine.Run(0.5f);
         Assert.Equal("02-Landing", Application.loadedLevelName);
@@ -184,7 +193,13 @@ public class LevelTests
         Assert.True(Play.Sound("Jungle").isPlaying);
         Assert.False(ball.useGravity);
         Assert.Equal(300, Play.All<WoodenClouds>().Length);
-        foreach ((float at, string point) in new[] { (0.3f, "setCamera1"), (5f, "setCamera2"), (6.5f, "setCamera3"), (8f, "setCamera4") })
+        Transform first = GameObject.Find("setCamera1").transform;
+        first.position = orbit.transform.position;
+        first.rotation = orbit.transform.rotation;
+        Engine.Run(4.5f);
+        Assert.Equal(first, orbit.SetPosition);
+        Assert.Equal(MouseOrbit.CameraModes.MouseOrbit, orbit.CameraMode);
+        foreach ((float at, string point) in new[] { (5f, "setCamera2"), (6.5f, "setCamera3"), (8f, "setCamera4") })
         {
             Engine.Run(at - Time.time + 0.04f);
             Assert.Equal(GameObject.Find(point).transform, orbit.SetPosition);

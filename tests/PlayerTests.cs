@@ -162,6 +162,7 @@ public class PlayerTests
         Engine.Run(0.3f);
         Assert.True(player.transform.position.y > 1.5f);
         for (int i = 0; i < 100 && floats.Underwater; i++) Engine.Step();
+        Assert.False(floats.Underwater);
         Assert.Equal(0, floats.Upforce);
         Assert.Equal(floats.airDrag, player.rigidbody.drag);
     }

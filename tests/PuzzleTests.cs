@@ -58,10 +58,14 @@ public class PuzzleTests
         player.transform.position = new Vector3(0, 1, 0);
         Engine.Run(0.1f);
         Assert.False(platform.Triggered);
-        player.transform.position = new Vector3(7.5f, 3, 0);
-        Engine.Run(0.1f);
-        Assert.False(platform.Triggered);
-        player.transform.position = new Vector3(0, 1, 0);
+        foreach (Vector3 side in new[] { new Vector3(7.5f, 3, 0), new Vector3(10, 2, 0) })
+        {
+            player.transform.position = side;
+            Engine.Run(0.1f);
+            Assert.False(platform.Triggered);
+            player.transform.position = new Vector3(0, 1, 0);
+            Engine.Step();
+        }
         GameObject step = Scenes.Box("Step", new Vector3(20, 3, 0), new Vector3(2, 1, 2));
         step.transform.parent = platform.transform;
         step.AddComponent<TriggerParentPlatform>();
