@@ -30,11 +30,10 @@ namespace UnityEngine
                     b.started = true;
                     b.Send("Start");
                 }
-            foreach (string message in new[] { "FixedUpdate", "Physics", "Update", "LateUpdate" })
-            {
-                if (message == "Physics") Physics.Simulate(Time.deltaTime);
-                else foreach (MonoBehaviour b in all) b.Send(message);
-            }
+            foreach (MonoBehaviour b in all) b.Send("FixedUpdate");
+            Physics.Simulate(Time.deltaTime);
+            foreach (MonoBehaviour b in all) b.Send("Update");
+            foreach (MonoBehaviour b in all) b.Send("LateUpdate");
             foreach ((Object target, double due) d in destroys.Where(d => d.due <= Time.now + 1e-9).ToList())
             {
                 destroys.Remove(d);

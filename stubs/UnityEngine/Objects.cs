@@ -171,8 +171,6 @@ namespace UnityEngine
         internal bool started;
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
 
-        internal bool Has(string message) => Find(message) != null;
-
         internal void Send(string message, object argument = null)
         {
             MethodInfo m = Find(message);
