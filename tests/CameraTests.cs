@@ -5,6 +5,7 @@ public class CameraTests
 {
     static MouseOrbit Orbit() => GameObject.FindWithTag("MainCamera").GetComponent<MouseOrbit>();
 
+    // Job 9: orbit camera.
     [Fact]
     public void OrbitCameraFollowsTurnsZoomsClampsAndTogglesAutorotate()
     {
@@ -29,6 +30,7 @@ public class CameraTests
         Assert.True(orbit.AutorotateCamera);
     }
 
+    // Job 9's walls and water.
     [Fact]
     public void OrbitCameraIsPulledInByAWallAndTurnsBlueBelowTheWaterWithAStone()
     {
@@ -54,6 +56,7 @@ public class CameraTests
         Assert.True(Play.Sound("Jungle").isPlaying);
     }
 
+    // Job 10: set and fall cameras.
     [Fact]
     public void SetPositionMovesAtConstantSpeedTurnsReportsReachedAndFallAboveLooksDown()
     {

@@ -12,6 +12,7 @@ public class PlayerTests
         return zone;
     }
 
+    // Job 11: rolling.
     [Fact]
     public void BallRollsRelativeToTheCameraOnlyBelowY25WithCappedSpeedAndDustFollowing()
     {
@@ -42,6 +43,7 @@ public class PlayerTests
         Assert.Equal(player.transform.position + new Vector3(0, -2.5f, 0), controller.dustWet.position);
     }
 
+    // Job 11's brake assist and stone push.
     [Fact]
     public void BrakeAssistHalvesVelocityAgainstInputOnTheGroundAndStonePushesAtAFifth()
     {
@@ -64,6 +66,7 @@ public class PlayerTests
         Assert.Equal(rubber * 0.2f, body.velocity.x, 3);
     }
 
+    // Job 12: jumping and sounds.
     [Fact]
     public void HeldJumpJumpsOnLandingWithALandingSoundAndStoneRollsWithRockSoundAndDust()
     {
@@ -90,6 +93,7 @@ public class PlayerTests
         Assert.False(controller.dustDry.particleSystem.isPlaying);
     }
 
+    // Job 12's stone jump.
     [Fact]
     public void StoneJumpsOnlyInWater()
     {
@@ -106,6 +110,7 @@ public class PlayerTests
         Assert.True(player.transform.position.y > 1.01f);
     }
 
+    // Job 13: stone mode.
     [Fact]
     public void StoneModeSwapsMaterialAndBuoyancyRevertsUnlessLockedAndIsSetByZones()
     {
@@ -136,6 +141,7 @@ public class PlayerTests
         Assert.Equal(Modes.Stone, controller.playerMode);
     }
 
+    // Job 19: water.
     [Fact]
     public void CurrentsPushWithoutAngularDragOrBrakeAndWaterFloatsRubberButSinksStone()
     {

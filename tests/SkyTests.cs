@@ -9,6 +9,7 @@ public class SkyTests
     static WoodenClouds Cloud() =>
         ((GameObject)Object.Instantiate(Resources.Load("WoodenCloudAnywhere"))).GetComponent<WoodenClouds>();
 
+    // Job 20: wooden clouds.
     [Fact]
     public void CloudsTakeSizePlaceAndHeadingDriftAndGoWhenAllAreDestroyedOrHighAboveThePlayer()
     {
@@ -46,6 +47,7 @@ public class SkyTests
         Assert.True(high == null);
     }
 
+    // Job 20's five boundary types.
     [Fact]
     public void CloudsPastTheirRangeWrapStopTurnBounceOrGo()
     {
@@ -71,6 +73,7 @@ public class SkyTests
         Assert.True(clouds[4] == null);
     }
 
+    // Job 21: PrepareCloudsForFalling.
     [Fact]
     public void EnteringThePreparerMakes300FallingCloudsOnceUnlessForced()
     {
@@ -91,6 +94,7 @@ public class SkyTests
         Assert.Equal(600, Play.All<WoodenClouds>().Length);
     }
 
+    // Job 22: sky movers.
     [Fact]
     public void SkyMoverSlidesSpinningAndLoopsAndSurroundCloudsStayOverGod()
     {
@@ -116,6 +120,7 @@ public class SkyTests
         Assert.Equal(new Vector3(-3, 50, 2), ring.transform.position);
     }
 
+    // Job 23: rocks.
     [Fact]
     public void RocksSpawnNearAPointSizedAndSpinningAndGoWhenHighAboveThePlayerOrAll()
     {
@@ -140,6 +145,7 @@ public class SkyTests
         Assert.True(rock == null);
     }
 
+    // Job 24: cubes.
     [Fact]
     public void CubesAreAddedAtAPointAndAllDestroyedWithinATenthOfASecond()
     {
@@ -157,6 +163,7 @@ public class SkyTests
         Assert.True(later);
     }
 
+    // Job 25: TestPitch.
     [Fact]
     public void TestPitchPlaysANoteASecondASemitoneHigherEachTime()
     {
