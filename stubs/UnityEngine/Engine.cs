@@ -57,8 +57,8 @@ namespace UnityEngine
             while (Time.now < end && Time.deltaTime > 0) Step();
         }
 
-        /// <summary>Destroys every object and sets time, input, fog and the level asked for back
-        /// to their start.</summary>
+        /// <summary>Destroys every object and sets time, input, timeScale, fog and the level asked
+        /// for back to their start; the audio replacement forgets its sounds and volumes.</summary>
         public static void Reset()
         {
             foreach (GameObject o in scene.ToArray()) Kill(o);
