@@ -43,9 +43,7 @@ public class CameraTests
         Assert.Equal(-1.2f, orbit.transform.position.z, 2);
         Object.Destroy(wall);
         AudioController.Play("Jungle");
-        GameObject water = Scenes.Box("Water", new Vector3(0, 3, 0), new Vector3(40, 4, 40));
-        water.collider.isTrigger = true;
-        water.tag = "Water";
+        Play.Zone("Water", new Vector3(0, 3, 0), "Water");
         player.GetComponent<PlayerController>().SetMode(PlayerController.PlayerModes.Stone);
         Engine.Run(0.5f);
         Assert.True(RenderSettings.fog);

@@ -30,6 +30,15 @@ static class Play
     public static AudioSource Sound(string id) =>
         Engine.Objects.Where(o => o.name == id).Select(o => o.audio).LastOrDefault();
 
+    /// <summary>A trigger box, 10 by 4 by 10.</summary>
+    public static GameObject Zone(string name, Vector3 at, string tag = "Untagged")
+    {
+        GameObject zone = Scenes.Box(name, at, new Vector3(10, 4, 10));
+        zone.collider.isTrigger = true;
+        zone.tag = tag;
+        return zone;
+    }
+
     /// <summary>The example's ball and camera over a floor tagged Ground.</summary>
     public static GameObject Ball(Vector3 at)
     {

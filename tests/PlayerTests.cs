@@ -4,14 +4,6 @@ using Modes = PlayerController.PlayerModes;
 
 public class PlayerTests
 {
-    static GameObject Zone(string name, Vector3 at, string tag = "Untagged")
-    {
-        GameObject zone = Scenes.Box(name, at, new Vector3(10, 4, 10));
-        zone.collider.isTrigger = true;
-        zone.tag = tag;
-        return zone;
-    }
-
     // Job 11: rolling.
     [Fact]
     public void BallRollsRelativeToTheCameraOnlyBelowY25WithCappedSpeedAndDustFollowing()
@@ -105,7 +97,7 @@ public class PlayerTests
         Input.SetButton("Jump", true);
         Engine.Run(0.5f);
         Assert.True(player.transform.position.y < 1.01f);
-        Zone("Water", new Vector3(0, 2, 0), "Water");
+        Play.Zone("Water", new Vector3(0, 2, 0), "Water");
         Engine.Run(0.1f);
         Assert.True(player.transform.position.y > 1.01f);
     }
@@ -129,12 +121,12 @@ public class PlayerTests
         controller.SetMode(Modes.Stone, 1);
         Engine.Run(1.1f);
         Assert.Equal(Modes.Stone, controller.playerMode);
-        LockPlayerStone unlock = Zone("Unlock", player.transform.position).AddComponent<LockPlayerStone>();
+        LockPlayerStone unlock = Play.Zone("Unlock", player.transform.position).AddComponent<LockPlayerStone>();
         unlock.force = true;
         Engine.Step();
         Assert.False(controller.lockStone);
         Assert.Equal(Modes.Normal, controller.playerMode);
-        Zone("Stone", player.transform.position).AddComponent<TurnPlayerStone>().TriggerTime = 0.5f;
+        Play.Zone("Stone", player.transform.position).AddComponent<TurnPlayerStone>().TriggerTime = 0.5f;
         Engine.Run(0.4f);
         Assert.Equal(Modes.Normal, controller.playerMode);
         Engine.Run(0.2f);
@@ -149,7 +141,7 @@ public class PlayerTests
         GameObject player = Play.Ball(new Vector3(12, 1, 0));
         PlayerController controller = player.GetComponent<PlayerController>();
         Floats floats = player.GetComponent<Floats>();
-        Zone("Current", new Vector3(12, 2, 0)).AddComponent<ReduceDrag>().FlowDirection = new Vector3(5, 0, 0);
+        Play.Zone("Current", new Vector3(12, 2, 0)).AddComponent<ReduceDrag>().FlowDirection = new Vector3(5, 0, 0);
         Engine.Run(0.5f);
         Assert.Equal(0, player.rigidbody.angularDrag);
         Assert.False(controller.AutomaticBreakAssist);
@@ -160,11 +152,11 @@ public class PlayerTests
         Assert.True(controller.AutomaticBreakAssist);
         player.rigidbody.velocity = Vector3.zero;
         controller.SetMode(Modes.Stone);
-        Zone("Water", new Vector3(0, 2, 0), "Water");
+        Play.Zone("Water", new Vector3(0, 2, 0), "Water");
         Engine.Run(1);
         Assert.True(player.transform.position.y < 1.01f);
         controller.SetMode(Modes.Normal);
-        Zone("Surface", new Vector3(0, 9, 0)).AddComponent<NotUnderwater>();
+        Play.Zone("Surface", new Vector3(0, 9, 0)).AddComponent<NotUnderwater>();
         Engine.Run(0.3f);
         Assert.True(player.transform.position.y > 1.5f);
         for (int i = 0; i < 100 && floats.Underwater; i++) Engine.Step();

@@ -136,8 +136,7 @@ public class PuzzleTests
         SlideUpAndDown free = Add<SlideUpAndDown>("Free", new Vector3(10, 10, 0), new Vector3(2, 1, 2));
         SlideUpAndDown watched = Add<SlideUpAndDown>("Watched", new Vector3(-10, 10, 0), new Vector3(2, 1, 2));
         free.MinTime = free.MaxTime = 2;
-        DetectPlayer sensor = Add<DetectPlayer>("Sensor", new Vector3(0, 1, 10), new Vector3(4, 4, 4));
-        sensor.collider.isTrigger = true;
+        DetectPlayer sensor = Play.Zone("Sensor", new Vector3(0, 1, 10)).AddComponent<DetectPlayer>();
         watched.sensor = sensor;
         Engine.Run(1.5f);
         Assert.Equal(5, free.transform.position.y, 0);

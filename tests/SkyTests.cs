@@ -79,9 +79,7 @@ public class SkyTests
     {
         Play.Fresh();
         GameObject player = Play.Ball(new Vector3(0, 1, 0));
-        GameObject zone = Scenes.Box("Prepare", new Vector3(0, 1, 0), new Vector3(4, 4, 4));
-        zone.collider.isTrigger = true;
-        zone.AddComponent<PrepareCloudsForFalling>();
+        Play.Zone("Prepare", new Vector3(0, 1, 0)).AddComponent<PrepareCloudsForFalling>();
         Engine.Step();
         Assert.Equal(300, Play.All<WoodenClouds>().Count(c => c.cloudType == WoodenClouds.CloudSets.Falling));
         Assert.True(WoodenClouds.killCloudsByElev);
