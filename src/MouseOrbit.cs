@@ -68,8 +68,8 @@ public class MouseOrbit : MonoBehaviour {
 	public bool AutorotateCamera;
 	void Update(){
 		// keySafe debounces the held button so one press toggles autorotate once.
-		if (Time.time > keySafeTime && Input.GetButton("Fire3")){
-			AutorotateCamera = !AutorotateCamera;
+		if (Input.GetButton("Fire3")){
+			if (Time.time > keySafeTime) AutorotateCamera = !AutorotateCamera;
 			keySafeTime = Time.time + keySafe;
 		}
 	}

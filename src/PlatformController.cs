@@ -93,7 +93,7 @@ public class PlatformController : MonoBehaviour {
                                 {
                                         gameObject.transform.position = Vector3.SmoothDamp(gameObject.transform.position, destination, ref MovementVelocity, MoveTime, speedLimit);
                                 }
-                                else if (Vector3.Distance(gameObject.transform.position, destination) > 0)
+                                else
                                 {
                                         gameObject.transform.position = destination;
                                         moving = false;

@@ -160,7 +160,7 @@ public class SeeSaw : MonoBehaviour
             }
             if (waggleTongue)
             {
-                float rotationDone = PercentOfRotation(gameObject.transform.rotation, minTilt, maxTilt);
+                float rotationDone = PercentOfRotation(gameObject.transform.localRotation, minTilt, maxTilt);
                 waggleTongue.gameObject.transform.position = CalculateWagglePos(minWagglePos, maxWagglePos, rotationDone);
             }
         }

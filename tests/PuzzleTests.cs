@@ -53,6 +53,9 @@ public class PuzzleTests
         platform.Return();
         Engine.Run(6);
         Assert.Equal(new Vector3(10, 3, 0), platform.transform.position);
+        platform.MoveTo(platform.transform.position);
+        Engine.Step();
+        Assert.True(platform.Idle);
         player.rigidbody.useGravity = false;
         player.transform.position = new Vector3(10, 4, 0);
         Engine.Run(0.1f);
