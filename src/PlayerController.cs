@@ -177,9 +177,8 @@ public class PlayerController : MonoBehaviour {
             // 90 with forward input 1 gives newX 1 and newZ 0.
             float y = camera.transform.localEulerAngles.y;
 
-            float degrees2Radians = 0.017453293f;
-            var sin = Mathf.Sin(degrees2Radians * y);
-            var cos = Mathf.Cos(degrees2Radians * y);
+            var sin = Mathf.Sin(Mathf.Deg2Rad * y);
+            var cos = Mathf.Cos(Mathf.Deg2Rad * y);
 
 
             float newZ = inputZ * cos - inputX * sin;

@@ -210,7 +210,8 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        internal const float Deg2Rad = MathF.PI / 180, Rad2Deg = 180 / MathF.PI;
+        public const float Deg2Rad = MathF.PI / 180;
+        internal const float Rad2Deg = 180 / MathF.PI;
         public static float Sin(float f) => MathF.Sin(f);
         public static float Cos(float f) => MathF.Cos(f);
         public static float Sqrt(float f) => MathF.Sqrt(f);
