@@ -348,9 +348,9 @@ public class PlayerController : MonoBehaviour {
 			// Wet or dry dust is chosen from Floats, and without that component neither starts.
 			// dustWet and dustDry must be assigned while UseDust is on.
 			if(isMoving){
-				Floats below = gameObject.GetComponent<Floats>();
-				if(below){
-					if(below.Underwater){
+				Floats floats = gameObject.GetComponent<Floats>();
+				if(floats){
+					if(floats.Underwater){
 						dustWet.particleSystem.Play();
 						dustDry.particleSystem.Stop();
 						Debug.Log ("Setting Dust Wet On, Dust Dry Off");
@@ -390,9 +390,9 @@ public class PlayerController : MonoBehaviour {
                     AlreadyJumped = true;
 				} else if (playerMode == PlayerModes.Stone){ //if we are stone, make you jump if you're underwater.
 
-					Floats isUnderwater = gameObject.GetComponent<Floats>();
-					if(isUnderwater){
-						if(isUnderwater.Underwater){
+					Floats floats = gameObject.GetComponent<Floats>();
+					if(floats){
+						if(floats.Underwater){
 							rigidbody.AddForce(0, Jump * Jump, 0 );
 							AlreadyJumped = true;
 						}

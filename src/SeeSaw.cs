@@ -90,8 +90,8 @@ public class SeeSaw : MonoBehaviour
         float stepThere = Quaternion.Angle(CurrentRotation, StartRotation);
         float stepTheRest = Quaternion.Angle(CurrentRotation, EndRotation);
 
-        float rotationRemaining = stepTheRest + stepThere;
-        return (stepThere / (rotationRemaining));
+        float totalRotation = stepTheRest + stepThere;
+        return (stepThere / (totalRotation));
     }
 
     Vector3 CalculateWagglePos(Vector3 minWagglePos, Vector3 maxWagglePos, float percentThere)

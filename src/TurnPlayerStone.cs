@@ -24,8 +24,8 @@ public class TurnPlayerStone : MonoBehaviour {
 	/// </summary>
 	void OnTriggerStay(Collider other) {							
 		if (other.gameObject.tag=="Player" && TriggerStartTime>0 && (TriggerStartTime+TriggerTime) < Time.time) {
-			GameObject playerController = GameObject.FindWithTag("Player");
-			PlayerController pc = playerController.GetComponent<PlayerController>();
+			GameObject player = GameObject.FindWithTag("Player");
+			PlayerController pc = player.GetComponent<PlayerController>();
 			if(pc) {	
 				pc.SetMode(PlayerController.PlayerModes.Stone,EffectTime);
 			}
