@@ -5,7 +5,6 @@ public class CameraTests
 {
     static MouseOrbit Orbit() => GameObject.FindWithTag("MainCamera").GetComponent<MouseOrbit>();
 
-    // Job 9: orbit camera.
     [Fact]
     public void OrbitCameraFollowsTurnsZoomsClampsAndTogglesAutorotate()
     {
@@ -30,7 +29,6 @@ public class CameraTests
         Assert.True(orbit.AutorotateCamera);
     }
 
-    // Job 9's walls and water.
     [Fact]
     public void OrbitCameraIsPulledInByAWallAndTurnsBlueBelowTheWaterWithAStone()
     {
@@ -54,7 +52,6 @@ public class CameraTests
         Assert.True(Play.Sound("Jungle").isPlaying);
     }
 
-    // Job 10: set and fall cameras.
     [Fact]
     public void SetPositionMovesAtConstantSpeedTurnsReportsReachedAndFallAboveLooksDown()
     {

@@ -5,7 +5,6 @@ using Xunit;
 
 public class LevelTests
 {
-    // Job 1: main menu.
     [Fact]
     public void MainMenuPlaysLandingMusicAndDriftsCloudsNeverKilledByElevation()
     {
@@ -28,7 +27,6 @@ public class LevelTests
         Assert.NotEqual(before, drifter.transform.position);
     }
 
-    // Job 2: menu buttons.
     [Fact]
     public void MenuButtonsLoadALevelAndQuit()
     {
@@ -45,7 +43,6 @@ public class LevelTests
         Assert.Empty(Engine.Objects);
     }
 
-    // Job 3: level 1 opening.
     [Fact]
     public void Level1OpensWithWaitingPlatformsCubesCloudsAndMusicAfterFourSeconds()
     {
@@ -72,7 +69,6 @@ public class LevelTests
         Assert.True(Play.Sound("Music").isPlaying);
     }
 
-    // Job 4: level 1 platforms.
     [Fact]
     public void StandingOnOnePlatformMovesTheOtherAndSteppingOffPausesIt()
     {
@@ -98,7 +94,6 @@ public class LevelTests
         Assert.True(green.Active && !purple.Active);
     }
 
-    // Job 5: level 1 wind.
     [Fact]
     public void WindPlaysOnlyOutsideBothSensors()
     {
@@ -132,7 +127,6 @@ public class LevelTests
         return player;
     }
 
-    // Job 6: level 1 fall.
     [Fact]
     public void FallingStageRunsFromCloudsAndRocksToTheLanding()
     {
@@ -166,7 +160,6 @@ public class LevelTests
         Assert.Equal("02-Landing", Application.loadedLevelName);
     }
 
-    // Job 7: level 1 rock hit.
     [Fact]
     public void RockHitPopsFreezesTheCameraAndRestartsTheFall()
     {
@@ -190,7 +183,6 @@ public class LevelTests
         Assert.DoesNotContain(Engine.Objects, o => o.name == "PlayerExplosion");
     }
 
-    // Job 8: level 2 landing, and a set camera's return to orbit.
     [Fact]
     public void LandingRunsItsCameraSequenceAndGravity()
     {

@@ -4,7 +4,6 @@ using Modes = PlayerController.PlayerModes;
 
 public class PlayerTests
 {
-    // Job 11: rolling.
     [Fact]
     public void BallRollsRelativeToTheCameraOnlyBelowY25WithCappedSpeedAndDustFollowing()
     {
@@ -35,7 +34,6 @@ public class PlayerTests
         Assert.Equal(player.transform.position + new Vector3(0, -2.5f, 0), controller.dustWet.position);
     }
 
-    // Job 11's brake assist and stone push.
     [Fact]
     public void BrakeAssistHalvesVelocityAgainstInputOnTheGroundAndStonePushesAtAFifth()
     {
@@ -58,7 +56,6 @@ public class PlayerTests
         Assert.Equal(rubber * 0.2f, body.velocity.x, 3);
     }
 
-    // Job 12: jumping and sounds.
     [Fact]
     public void HeldJumpJumpsOnLandingWithALandingSoundAndStoneRollsWithRockSoundAndDust()
     {
@@ -85,7 +82,6 @@ public class PlayerTests
         Assert.False(controller.dustDry.particleSystem.isPlaying);
     }
 
-    // Job 12's stone jump.
     [Fact]
     public void StoneJumpsOnlyInWater()
     {
@@ -102,7 +98,6 @@ public class PlayerTests
         Assert.True(player.transform.position.y > 1.01f);
     }
 
-    // Job 13: stone mode.
     [Fact]
     public void StoneModeSwapsMaterialAndBuoyancyRevertsUnlessLockedAndIsSetByZones()
     {
@@ -133,7 +128,6 @@ public class PlayerTests
         Assert.Equal(Modes.Stone, controller.playerMode);
     }
 
-    // Job 19: water.
     [Fact]
     public void CurrentsPushWithoutAngularDragOrBrakeAndWaterFloatsRubberButSinksStone()
     {

@@ -6,7 +6,6 @@ public class PuzzleTests
 {
     static T Add<T>(string name, Vector3 at, Vector3 size) where T : Component => Scenes.Box(name, at, size).AddComponent<T>();
 
-    // Job 14: breaking slab.
     [Fact]
     public void SlabBreaksUnderAFastStoneOnly()
     {
@@ -30,7 +29,6 @@ public class PuzzleTests
         Assert.Equal(new[] { -1f, 1f }, Engine.Objects.Where(o => o.name == "Piece" && o != piece).Select(o => o.transform.position.z).OrderBy(z => z));
     }
 
-    // Job 15: platforms.
     [Fact]
     public void PlatformEasesPausesReturnsAndCountsTopContactsAlsoThroughAChild()
     {
@@ -87,7 +85,6 @@ public class PuzzleTests
         return lift;
     }
 
-    // Job 16: MoveUpAndDown.
     [Fact]
     public void LiftRisesWhileThePlayerRidesItAndSinksBackAfterThePadding()
     {
@@ -103,7 +100,6 @@ public class PuzzleTests
         Assert.Equal(0, lift.transform.position.y, 1);
     }
 
-    // Job 16's other movement types.
     [Fact]
     public void PausingLiftShuttlesOnlyWhileTriggeredAndUpAndStayRisesOnlyThenUnlessStayTriggered()
     {
@@ -130,7 +126,6 @@ public class PuzzleTests
         Assert.Equal(4, upAndStay.transform.position.y, 1);
     }
 
-    // Job 17: SlideUpAndDown.
     [Fact]
     public void SlideSinksWaitsAndRisesWhileItsSensorSeesThePlayerAndAllCanBeDestroyed()
     {
@@ -156,7 +151,6 @@ public class PuzzleTests
         Assert.True(free == null && watched == null);
     }
 
-    // Job 18: button and see-saw.
     [Fact]
     public void PushedButtonSlidesInDimsAndSwingsTheSeeSawWithItsTongue()
     {

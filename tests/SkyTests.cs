@@ -9,7 +9,6 @@ public class SkyTests
     static WoodenClouds Cloud() =>
         ((GameObject)Object.Instantiate(Resources.Load("WoodenCloudAnywhere"))).GetComponent<WoodenClouds>();
 
-    // Job 20: wooden clouds.
     [Fact]
     public void CloudsTakeSizePlaceAndHeadingDriftAndGoWhenAllAreDestroyedOrHighAboveThePlayer()
     {
@@ -47,7 +46,6 @@ public class SkyTests
         Assert.True(high == null);
     }
 
-    // Job 20's five boundary types.
     [Fact]
     public void CloudsPastTheirRangeWrapStopTurnBounceOrGo()
     {
@@ -73,7 +71,6 @@ public class SkyTests
         Assert.True(clouds[4] == null);
     }
 
-    // Job 21: PrepareCloudsForFalling.
     [Fact]
     public void EnteringThePreparerMakes300FallingCloudsOnceUnlessForced()
     {
@@ -92,7 +89,6 @@ public class SkyTests
         Assert.Equal(600, Play.All<WoodenClouds>().Length);
     }
 
-    // Job 22: sky movers.
     [Fact]
     public void SkyMoverSlidesSpinningAndLoopsAndSurroundCloudsStayOverGod()
     {
@@ -118,7 +114,6 @@ public class SkyTests
         Assert.Equal(new Vector3(-3, 50, 2), ring.transform.position);
     }
 
-    // Job 23: rocks.
     [Fact]
     public void RocksSpawnNearAPointSizedAndSpinningAndGoWhenHighAboveThePlayerOrAll()
     {
@@ -143,7 +138,6 @@ public class SkyTests
         Assert.True(rock == null);
     }
 
-    // Job 24: cubes.
     [Fact]
     public void CubesAreAddedAtAPointAndAllDestroyedWithinATenthOfASecond()
     {
@@ -161,7 +155,6 @@ public class SkyTests
         Assert.True(later);
     }
 
-    // Job 25: TestPitch.
     [Fact]
     public void TestPitchPlaysANoteASecondASemitoneHigherEachTime()
     {
